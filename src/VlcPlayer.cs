@@ -24,7 +24,7 @@ namespace MyCSharpActiveX
                 string savePath = filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + ".mp4";
                 // Every media this instance plays goes both to the window and to a TS-muxed file
                 // at savePath, so recording runs for as long as playback does.
-                string strSout = "--sout=#duplicate{dst=display,dst=std{accs=file,mux=ts,dst=" + savePath; //最后一个} 不知道哪放这里说参数个数不对
+                string strSout = "--sout=#duplicate{dst=display,dst=std{access=file,mux=ts,dst=" + savePath; //最后一个} 不知道哪放这里说参数个数不对
                 // "--rtsp-tcp" forces RTSP over TCP instead of UDP.
                 string[] args = new string[] { "--rtsp-tcp", "--no-snapshot-preview", "--no-video-title", pluginpath, strSout };
                 libvlc_instance_ = LibVlcAPI.libvlc_new(args);
