@@ -12,7 +12,7 @@ static class Program
     static void Main()
     {
         var control = new VlcControl { Dock = DockStyle.Fill };
-        var form = new Form { Text = "MyCSharpActiveX", Width = 640, Height = 480 };
+        var form = new Form();
         form.Controls.Add(control);
         form.Shown += (sender, e) => new Thread(() =>
         {
@@ -33,12 +33,9 @@ static class Program
         MethodInfo method = typeof(VlcControl).GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
         if (method == null)
             return "error: no method " + words[0];
-        ParameterInfo[] parameters = method.GetParameters();
-        if (parameters.Length != words.Length - 1)
-            return "error: " + words[0] + " takes " + parameters.Length + " argument(s)";
         try
         {
-            object[] args = parameters.Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType)).ToArray();
+            object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType)).ToArray();
             object result = method.Invoke(control, args);
             return method.ReturnType == typeof(void) ? "ok" : result;
         }
