@@ -51,6 +51,9 @@ namespace MyCSharpActiveX
         public static extern IntPtr libvlc_media_player_new(IntPtr instance);
 
         [DllImport(Lib, CallingConvention = Cdecl)]
+        public static extern void libvlc_media_player_release(IntPtr player);
+
+        [DllImport(Lib, CallingConvention = Cdecl)]
         public static extern void libvlc_media_player_set_media(IntPtr player, IntPtr media);
 
         [DllImport(Lib, CallingConvention = Cdecl)]

@@ -21,7 +21,7 @@ namespace MyCSharpActiveX
                 string pluginpath = "--plugin-path=" + System.Environment.CurrentDirectory + "\\plugins\\";
                 // The file name is fixed once here, so every stream played through this instance
                 // writes to this one path.
-                string savePath = filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + ".mp4";
+                string savePath = filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4";
                 // Every media this instance plays goes both to the window and to a TS-muxed file
                 // at savePath, so recording runs for as long as playback does.
                 string strSout = "--sout=#duplicate{dst=display,dst=std{access=file,mux=ts,dst=" + savePath; //最后一个} 不知道哪放这里说参数个数不对
@@ -44,6 +44,8 @@ namespace MyCSharpActiveX
         /// </summary>
         public void Vlc_release()
         {
+            if (libvlc_media_player_ != IntPtr.Zero)
+                LibVlcAPI.libvlc_media_player_release(libvlc_media_player_);
             if (libvlc_instance_ != IntPtr.Zero)
                 LibVlcAPI.libvlc_release(libvlc_instance_);
         }
@@ -140,7 +142,7 @@ namespace MyCSharpActiveX
         {
             if (libvlc_media_player_ != IntPtr.Zero)
             {
-                string strFileName = FilePath + "\\" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + ".png";
+                string strFileName = FilePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".png";
                 // Video output 0 is used, and a width and height of 0 keep the source size.
                 LibVlcAPI.libvlc_video_take_snapshot(libvlc_media_player_, 0, strFileName, 0, 0);
             }
@@ -161,7 +163,7 @@ namespace MyCSharpActiveX
         {
             if (libvlc_media_player_ != IntPtr.Zero)
             {
-                string strFileName = FilePath + "\\" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
+                string strFileName = FilePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
                 LibVlcAPI.libvlc_video_record_start(libvlc_media_player_, strFileName);
             }
         }

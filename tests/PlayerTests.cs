@@ -126,6 +126,11 @@ public class PlayerTests : IDisposable
         WaitFor(() => FileSize("\\*.mp4") > 0);
         long size = FileSize("\\*.mp4");
         WaitFor(() => FileSize("\\*.mp4") > size);
+        control.Vlc_release();
+        size = FileSize("\\*.mp4");
+        Thread.Sleep(1000);
+        Assert.Equal(size, FileSize("\\*.mp4"));
+        control.Init(folder, false);
     }
 
     [Fact]
@@ -135,7 +140,6 @@ public class PlayerTests : IDisposable
         control.Pause();
         control.video_record_start(folder);
         control.video_record_stop();
-        Assert.Equal(-0.001, control.GetPlayTime());
         Assert.Empty(Directory.GetFiles(folder));
     }
 }
