@@ -11,21 +11,21 @@ namespace MyCSharpActiveX
     {
         private VlcPlayer player_;
 
-        // The page calls this once; filePath is the recording folder when is_record is true.
-        public void Init(string filePath, bool is_record)
+        // The page calls this once; folder is where recordings go when is_record is true.
+        public void Init(string folder, bool is_record)
         {
-            player_ = new VlcPlayer(filePath, is_record);
+            player_ = new VlcPlayer(folder, is_record);
             player_.SetRenderWindow(Handle.ToInt32());
         }
 
         public void PlayFile(string filePath) { player_.PlayFile(filePath); }
-        public void PlayFile_rtsp(string filePath) { player_.PlayFile_rtsp(filePath); }
+        public void PlayFile_rtsp(string url) { player_.PlayFile_rtsp(url); }
         public void Pause() { player_.Pause(); }
         public void Stop() { player_.Stop(); }
-        public void take_snapshot(string FilePath) { player_.take_snapshot(FilePath); }
+        public void take_snapshot(string folder) { player_.take_snapshot(folder); }
         public void full_screen() { player_.full_screen(); }
-        public void SetFullScreen(bool istrue) { player_.SetFullScreen(istrue); }
-        public void video_record_start(string FilePath) { player_.video_record_start(FilePath); }
+        public void SetFullScreen(bool fullscreen) { player_.SetFullScreen(fullscreen); }
+        public void video_record_start(string folder) { player_.video_record_start(folder); }
         public void video_record_stop() { player_.video_record_stop(); }
         public double GetPlayTime() { return player_.GetPlayTime(); }
         public void SetPlayTime(double seekTime) { player_.SetPlayTime(seekTime); }

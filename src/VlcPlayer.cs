@@ -10,9 +10,9 @@ namespace MyCSharpActiveX
         private double duration_;                  // 视频文件长度
 
         /// <summary>
-        /// filePath is the folder for the recording and is used only when is_record is true.
+        /// folder is where the recording goes, and it is used only when is_record is true.
         /// </summary>
-        public VlcPlayer(string filePath,bool is_record)
+        public VlcPlayer(string folder,bool is_record)
         {
             if(is_record)
             {
@@ -21,7 +21,7 @@ namespace MyCSharpActiveX
                 string pluginpath = "--plugin-path=" + System.Environment.CurrentDirectory + "\\plugins\\";
                 // The file name is fixed once here, so every stream played through this instance
                 // writes to this one path.
-                string savePath = filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4";
+                string savePath = folder + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4";
                 // Every media this instance plays goes both to the window and to a TS-muxed file
                 // at savePath, so recording runs for as long as playback does.
                 string strSout = "--sout=#duplicate{dst=display,dst=std{access=file,mux=ts,dst=" + savePath; //最后一个} 不知道哪放这里说参数个数不对
@@ -109,10 +109,10 @@ namespace MyCSharpActiveX
             }
         }
 
-        public void PlayFile_rtsp(string filePath)
+        public void PlayFile_rtsp(string url)
         {
             //播放rtsp流
-            IntPtr rtsp = LibVlcAPI.libvlc_media_new_location(libvlc_instance_, filePath);
+            IntPtr rtsp = LibVlcAPI.libvlc_media_new_location(libvlc_instance_, url);
             // Options must be attached before set_media, because the player reads them when it
             // opens the media. This one sets a 300 ms network buffer, and the next turns off
             // hardware decoding.
@@ -138,11 +138,11 @@ namespace MyCSharpActiveX
         }
 
         //截图
-        public void take_snapshot(string FilePath)
+        public void take_snapshot(string folder)
         {
             if (libvlc_media_player_ != IntPtr.Zero)
             {
-                string strFileName = FilePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".png";
+                string strFileName = folder + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".png";
                 // Video output 0 is used, and a width and height of 0 keep the source size.
                 LibVlcAPI.libvlc_video_take_snapshot(libvlc_media_player_, 0, strFileName, 0, 0);
             }
@@ -159,11 +159,11 @@ namespace MyCSharpActiveX
 
 
         //录视频
-        public void video_record_start(string FilePath)
+        public void video_record_start(string folder)
         {
             if (libvlc_media_player_ != IntPtr.Zero)
             {
-                string strFileName = FilePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
+                string strFileName = folder + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
                 LibVlcAPI.libvlc_video_record_start(libvlc_media_player_, strFileName);
             }
         }
@@ -228,9 +228,9 @@ namespace MyCSharpActiveX
         /// <summary>
         /// 设置全屏播放
         /// </summary>
-        public void SetFullScreen(bool istrue)
+        public void SetFullScreen(bool fullscreen)
         {
-            LibVlcAPI.libvlc_set_fullscreen(libvlc_media_player_, istrue ? 1 : 0);
+            LibVlcAPI.libvlc_set_fullscreen(libvlc_media_player_, fullscreen ? 1 : 0);
         }
 
         /// <summary>
