@@ -71,10 +71,9 @@ namespace MyCSharpActiveX
                     return IntPtr.Zero;
                 }
 
-                IntPtr nativeUtf8 = IntPtr.Zero;
                 byte[] array = System.Text.Encoding.UTF8.GetBytes(url);
                 // AllocHGlobal分配的内存需要Free掉，否则会出现内存泄漏问题
-                nativeUtf8 = Marshal.AllocHGlobal(array.Length + 1);
+                IntPtr nativeUtf8 = Marshal.AllocHGlobal(array.Length + 1);
                 Marshal.Copy(array, 0, nativeUtf8, array.Length);
                 Marshal.WriteByte(nativeUtf8, array.Length, 0); // null-terminator
                 return nativeUtf8;
